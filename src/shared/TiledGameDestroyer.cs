@@ -1,0 +1,27 @@
+using UnityEngine;
+
+namespace com.galdeno.santaquest.shared {
+
+	public sealed class TiledGameDestroyer : MonoBehaviour {
+
+		[SerializeField]
+		private TiledGame game;
+
+		private void Start() {
+			if ( game == null ) {
+				game = (TiledGame)FindObjectOfType( typeof( TiledGame ) );
+			}
+		}
+
+		private void OnTriggerEnter( Collider otherCollider ) {
+			// Every item under the collider counts as one miss, and then the whole object goes, so
+			// nothing is missed twice.
+			TiledGameItem[] tiledGameItems = otherCollider.GetComponentsInChildren<TiledGameItem>();
+			var count = tiledGameItems.Length;
+			for ( var iii = 0; iii < count; iii++ ) {
+				game.OnMiss( tiledGameItems[iii] );
+			}
+			Destroy( otherCollider.gameObject );
+		}
+	}
+}

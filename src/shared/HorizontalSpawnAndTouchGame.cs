@@ -632,8 +632,8 @@ namespace com.galdeno.santaquest.shared
 			
 			switch (type)
 			{
-				// Only NormalPoints bowls that leave the screen cost points and a life.
-				case Touchable.Type.NormalPoints:
+				// Only Normal bowls that leave the screen cost points and a life.
+				case Touchable.Type.Normal:
 					// e.g., Touchable.Type.GainLife, Touchable.Type.Slow, et cetera, do not count as misses.
 					
 					int deltaScore = -basePointsPerMiss * multiplier;

@@ -155,7 +155,7 @@ namespace com.galdeno.santaquest.shared
 		{
 			base.Update();
 			
-			if(Time.timeScale > 0 && countingDown)
+			if(Time.timeScale > 0 && !countingDown)
 			{
 				if(displayedScore == score)
 				{

@@ -1,0 +1,75 @@
+using System;
+using System.Globalization;
+using System.IO;
+using com.galdeno.santaquest.example;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace com.galdeno.santaquest.tests
+{
+	/// <summary>
+	/// One run of the example from a scene, with its own saved data, and what it printed.
+	/// </summary>
+	public sealed class Play : IDisposable
+	{
+		private readonly StringWriter output = new StringWriter();
+		private int read;
+
+		public Play(string scene = Scenes.first, string dataPath = null)
+		{
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+			DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "santaquest-tests", Guid.NewGuid().ToString("N"));
+			Player.output = output;
+			Player.dataPath = DataPath;
+			Scenes.Register();
+			Player.AddScene("Empty", () => { });
+			Player.Start(scene);
+		}
+
+		public string DataPath { get; private set; }
+
+		/// <summary>
+		/// Everything printed so far.
+		/// </summary>
+		public string Output
+		{
+			get { return output.ToString(); }
+		}
+
+		/// <summary>
+		/// Runs typed lines and returns what they printed.
+		/// </summary>
+		public string Do(params string[] lines)
+		{
+			foreach (string line in lines)
+			{
+				Commands.Execute(line);
+			}
+			string all = output.ToString();
+			string printed = all.Substring(read);
+			read = all.Length;
+			return printed;
+		}
+
+		public static T Find<T>(string name) where T : Component
+		{
+			foreach (GameObject gameObject in Player.Find(name))
+			{
+				T component = gameObject.GetComponent<T>();
+				if (component != null)
+				{
+					return component;
+				}
+			}
+			return null;
+		}
+
+		public void Dispose()
+		{
+			Player.Shutdown();
+			Assert.Equal(0, Player.exceptions);
+		}
+	}
+}

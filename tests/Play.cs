@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using com.galdeno.santaquest.example;
+using com.galdeno.santaquest.shared;
 using UnityEngine;
 using Xunit;
 
@@ -26,6 +27,20 @@ namespace com.galdeno.santaquest.tests
 			Scenes.Register();
 			Player.AddScene("Empty", () => { });
 			Player.Start(scene);
+		}
+
+		/// <summary>
+		/// A run by a player who has played these games before, so their instructions stay hidden.
+		/// </summary>
+		public Play(string scene, params GameID[] played) : this("Empty")
+		{
+			foreach (GameID gameID in played)
+			{
+				PlayerPrefs.SetInt("com.santaquest.santaquest.shared.PlayedGame" + gameID, 1);
+			}
+			PlayerPrefs.Save();
+			Player.Start(scene);
+			Do();
 		}
 
 		public string DataPath { get; private set; }

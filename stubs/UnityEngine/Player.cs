@@ -110,13 +110,13 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Ends whatever runs, resets time, input and the random seed, and loads the first scene.
+		/// What the plugins asked for on the next frame still comes, as it would from a service.
 		/// </summary>
 		public static void Start(string firstScene)
 		{
 			Shutdown();
 			coroutines.Clear();
 			invocations.Clear();
-			nextFrameActions.Clear();
 			pendingLevel = null;
 			frameCount = 0;
 			time = 0;

@@ -27,6 +27,7 @@ namespace com.galdeno.santaquest.tests
 			Scenes.Register();
 			Player.AddScene("Empty", () => { });
 			Player.Start(scene);
+			Do();
 		}
 
 		/// <summary>
@@ -54,7 +55,7 @@ namespace com.galdeno.santaquest.tests
 		}
 
 		/// <summary>
-		/// Runs typed lines and returns what they printed.
+		/// Runs typed lines and returns what they, or the start before them, printed.
 		/// </summary>
 		public string Do(params string[] lines)
 		{

@@ -29,6 +29,7 @@ namespace com.galdeno.santaquest.example
 			GamesMenuScene.Register();
 			StoreScene.Register();
 			TiledGameScene.Register();
+			ReindeerRidingScene.Register();
 		}
 	}
 }

@@ -36,7 +36,7 @@ namespace UnityEngine
 		/// <summary>
 		/// The folder behind Application.persistentDataPath, where PlayerPrefs are kept.
 		/// </summary>
-		public static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "santaquest");
+		public static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "santaquest");
 
 		internal static int frameCount;
 		internal static double time;

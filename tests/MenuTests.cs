@@ -35,11 +35,11 @@ namespace com.galdeno.santaquest.tests
 				play.Do("swipe right");
 				Assert.Equal(0.5f - 200f / 240f / 2f, Play.Find<UISlider>("Game Slider").value, 4);
 
-				string clicked = play.Do("click SledSliding");
+				string clicked = play.Do("click ReindeerRiding");
 				Assert.Contains("[ads] banner hidden", clicked);
 				Assert.True(Play.Find<UI2DSprite>("Loading Splash").gameObject.activeSelf);
-				Assert.Contains("SledSliding", play.Do("run 1"));
-				Assert.True(SceneLoader.ShowInterstitialAd);
+				Assert.Contains("[scene] ReindeerRiding", play.Do("run 1"));
+				Assert.Contains("[scene] GamesMenu", play.Do("key Escape", "click Pause", "click Back", "run 1"));
 			}
 			using (Play play = new Play("GamesMenu"))
 			{
@@ -48,6 +48,21 @@ namespace com.galdeno.santaquest.tests
 			}
 		}
 	
+		[Fact]
+		public void BannerShowsOnMenusAndHidesInGamesAndAGameButtonShowsAnInterstitial()
+		{
+			using (Play play = new Play("Intro"))
+			{
+				Assert.Contains("[ads] banner shown", play.Do("run 7"));
+				string loaded = play.Do("click TiledGame", "run 1");
+				Assert.Contains("[scene] TiledGame\n[ads] interstitial shown\n[ads] interstitial closed\n[ads] interstitial loaded\n[ads] banner hidden\n", loaded);
+				loaded = play.Do("click Pause", "click Back", "run 1");
+				Assert.Contains("[scene] GamesMenu", loaded);
+				Assert.DoesNotContain("interstitial", loaded);
+				Assert.EndsWith("[ads] banner shown\n", loaded);
+			}
+		}
+
 		[Fact]
 		public void AudioSettingsReachEveryRegisteredSourceAndHoldAfterARestart()
 		{

@@ -443,6 +443,7 @@ namespace com.galdeno.santaquest.shared
             johnDunsworth.SayAnyOne(dizzyVoiceClips, true);
 
             multiplier = 1;
+            ShowMultiplier();
             lives--;
             ShowLives();
             // On game over the displayed score snaps to the final score before the achievement

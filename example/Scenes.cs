@@ -30,6 +30,7 @@ namespace com.galdeno.santaquest.example
 			StoreScene.Register();
 			TiledGameScene.Register();
 			ReindeerRidingScene.Register();
+			CandyCaneWalkingScene.Register();
 		}
 	}
 }

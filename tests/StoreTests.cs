@@ -1,5 +1,6 @@
 using com.galdeno.santaquest.shared;
 using Soomla.Store;
+using UnityEngine;
 using Xunit;
 
 namespace com.galdeno.santaquest.tests
@@ -55,6 +56,33 @@ namespace com.galdeno.santaquest.tests
 			using (Play play = new Play("Store", dataPath))
 			{
 				Assert.Contains("Outfit Center: [outfit 2 silhouette]\n", play.Do("run 0.1", "show"));
+			}
+		}
+
+		[Fact]
+		public void ReviveAsksTheMarketForFiveThenUsesOneToPlayOn()
+		{
+			using (Play play = new Play("ReindeerRiding", GameID.ReindeerRiding))
+			{
+				Assert.Contains("[games] score", play.Do("tilt 1", "run 20", "tilt 0"));
+				string shown = play.Do("show");
+				Assert.Contains("Revive: Buy 5 Revives\n", shown);
+				Assert.Contains("Revives: Revives: 0\n", shown);
+				Assert.Contains("[store] market: revives_x5 for $0.99 not paid", play.Do("click Revive"));
+				Assert.Contains("Revive: Buy 5 Revives\n", play.Do("show"));
+
+				// Test code alone plays a market that was paid for the 5-pack.
+				StoreInventory.GiveItem(SantaQuestStoreAssets.REVIVES_X5.ItemId, 1);
+				StoreEvents.OnMarketPurchase(SantaQuestStoreAssets.REVIVES_X5, "token", string.Empty, "order");
+				shown = play.Do("show");
+				Assert.Contains("Revive: Use Revive (5 Left)\n", shown);
+				Assert.Contains("Revives: Revives: 5\n", shown);
+
+				play.Do("click Revive");
+				Assert.Empty(Player.Find("Game Over Menu"));
+				Assert.Equal("3", Play.Find<UILabel>("Lives").text);
+				Assert.Equal(1f, Time.timeScale);
+				Assert.Equal(4, SantaQuestStore.Instance.GetBalance(SantaQuestStoreAssets.REVIVES_CURRENCY));
 			}
 		}
 

@@ -114,15 +114,18 @@ namespace com.galdeno.santaquest.tests
 				game.OnHit(Item(TiledGameItem.Type.LoseLife, 9));
 				Assert.Equal("3", Label("Lives"));
 				Assert.Equal("1x", Label("Multiplier"));
+				game.OnHit(Item(TiledGameItem.Type.Normal, 9));
+				Assert.NotEqual("1x", Label("Multiplier"));
 				game.OnMiss(Item(TiledGameItem.Type.Goal, 4));
+				Assert.Equal("1x", Label("Multiplier"));
 				game.OnMiss(Item(TiledGameItem.Type.Goal, 4));
 				Assert.Equal("1 Life", Label("Lives") + " " + Label("Lives Unit"));
 
-				// 1,050 + 50 - 20 + 50 = 1,130: over the competent score only.
+				// 1,050 + 50 - 20 + 50 + 50 = 1,180: over the competent score only.
 				game.OnMiss(Item(TiledGameItem.Type.Goal, 4));
 				string played = play.Do("run 0.5", "show");
-				Assert.Contains("Score: 1,130\n", played);
-				Assert.Contains("[games] score 1130 submitted", played);
+				Assert.Contains("Score: 1,180\n", played);
+				Assert.Contains("[games] score 1180 submitted", played);
 				Assert.Contains("COMPETENT", played);
 				Assert.DoesNotContain("VETERAN", played);
 
@@ -134,7 +137,7 @@ namespace com.galdeno.santaquest.tests
 				Assert.Equal(1f, Time.timeScale);
 				Assert.True(Play.Find<TiledGameCatcher>("Catcher").enabled);
 				Assert.Equal("3", Label("Lives"));
-				Assert.Contains("Score: 1,130\n", play.Do("run 1", "show"));
+				Assert.Contains("Score: 1,180\n", play.Do("run 1", "show"));
 			}
 		}
 

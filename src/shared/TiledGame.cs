@@ -395,6 +395,7 @@ namespace com.galdeno.santaquest.shared
 		private void LoseLife()
 		{
 			multiplier = 1;
+			ShowMultiplier();
 			lives--;
 			ShowLives();
 			

@@ -31,6 +31,7 @@ namespace com.galdeno.santaquest.example
 			TiledGameScene.Register();
 			ReindeerRidingScene.Register();
 			CandyCaneWalkingScene.Register();
+			SantaDancingScene.Register();
 		}
 	}
 }

@@ -215,8 +215,6 @@ namespace com.galdeno.santaquest.shared
 			fastTimeScale = normalTimeScale = Time.timeScale;
 			baseSlowTimeScale = slowTimeScale;
 			
-			StartCoroutine("SpeedUp");
-			
       if(flameAnim!=null)flameAnim.GetComponent<SpriteRenderer>().enabled=false;
       
       if(AsbestosMouth_icon!=null)AsbestosMouth_icon.enabled=false;
@@ -225,6 +223,11 @@ namespace com.galdeno.santaquest.shared
       if(PerfectPorridge_icon!=null)PerfectPorridge_icon.enabled=false;
 
     }
+		
+		void OnEnable()
+		{
+			StartCoroutine("SpeedUp");
+		}
 		
 		void Start()
 		{

@@ -32,6 +32,7 @@ namespace com.galdeno.santaquest.example
 			ReindeerRidingScene.Register();
 			CandyCaneWalkingScene.Register();
 			SantaDancingScene.Register();
+			PorridgeEatingScene.Register();
 		}
 	}
 }

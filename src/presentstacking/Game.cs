@@ -84,7 +84,10 @@ namespace com.galdeno.santaquest.presentstacking
 			// save for use when variable Time.timeScale is modified
 			fastTimeScale = normalTimeScale = Time.timeScale;
 			baseSlowTimeScale = slowTimeScale;
+		}
 
+		private void OnEnable()
+		{
 			StartCoroutine("SpeedUp");
 		}
 
@@ -328,6 +331,7 @@ namespace com.galdeno.santaquest.presentstacking
 				Transform parentTransform = FindChildCatchableTransform(grandparentTransform);
 				parentTransform.parent = catcherTransform;
 				catcher.targetY--;
+				grandparentTransform.parent = null;
 				Destroy(grandparentTransform.gameObject);
 			}
 			else if (numCatchesSinceStart > 5)

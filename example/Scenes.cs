@@ -33,6 +33,7 @@ namespace com.galdeno.santaquest.example
 			CandyCaneWalkingScene.Register();
 			SantaDancingScene.Register();
 			PorridgeEatingScene.Register();
+			PresentStackingScene.Register();
 		}
 	}
 }

@@ -328,6 +328,7 @@ namespace com.galdeno.santaquest.presentstacking
 				Transform parentTransform = FindChildCatchableTransform(grandparentTransform);
 				parentTransform.parent = catcherTransform;
 				catcher.targetY--;
+				grandparentTransform.parent = null;
 				Destroy(grandparentTransform.gameObject);
 			}
 			else if (numCatchesSinceStart > 5)

@@ -28,6 +28,7 @@ namespace com.galdeno.santaquest.example
 			IntroScene.Register();
 			GamesMenuScene.Register();
 			StoreScene.Register();
+			SledSlidingScene.Register();
 		}
 	}
 }

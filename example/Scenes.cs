@@ -34,6 +34,7 @@ namespace com.galdeno.santaquest.example
 			SantaDancingScene.Register();
 			PorridgeEatingScene.Register();
 			PresentStackingScene.Register();
+			SledSlidingScene.Register();
 		}
 	}
 }

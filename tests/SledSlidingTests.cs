@@ -107,12 +107,15 @@ namespace com.galdeno.santaquest.tests
 				Assert.DoesNotContain(((Rigidbody[])Object.FindObjectsOfType(typeof(Rigidbody))), body => !body.isKinematic);
 				Assert.Equal(3, game.lives);
 
+				Send(prefabs, "powerup_score", 0, 0f);
+				Assert.Contains("Multiplier: 2x\n", play.Do("run 1.5", "show"));
 				for (int i = 0; i < 3; i++)
 				{
 					Send(prefabs, "obstacle", 0, 2f * i);
 				}
 				string ended = play.Do("run 2");
-				Assert.Contains("Lives: 0\n", play.Do("show"));
+				Assert.Contains("Lives: 0\nLives Unit: Lives\n", play.Do("show"));
+				Assert.Equal("1x", Play.Find<UILabel>("Multiplier").text);
 				Assert.Contains("[games] score 1000 submitted", ended);
 				Assert.Contains("Revive: Buy 5 Revives\n", play.Do("show"));
 

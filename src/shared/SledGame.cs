@@ -313,6 +313,7 @@ namespace com.galdeno.santaquest.shared {
 
 		private void LoseLife() {
 			multiplier = 1;
+			ShowMultiplier();
 			lives--;
 			ShowLives();
 			if ( lives < 1 ) {

@@ -187,11 +187,6 @@ namespace UnityEngine
 			return (T)Player.AddComponent(this, typeof(T));
 		}
 
-		public Component AddComponent(Type type)
-		{
-			return Player.AddComponent(this, type);
-		}
-
 		public T GetComponent<T>()
 		{
 			foreach (Component component in components)
@@ -364,7 +359,7 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class Transform : Component, IEnumerable
+	public sealed class Transform : Component
 	{
 		private Vector3 position0 = Vector3.zero;
 		private Quaternion rotation0 = Quaternion.identity;
@@ -452,11 +447,6 @@ namespace UnityEngine
 		public Transform GetChild(int index)
 		{
 			return children[index];
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return new List<Transform>(children).GetEnumerator();
 		}
 
 		public Vector3 TransformPoint(Vector3 point)

@@ -142,7 +142,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public float distance;
 	}
 
 	public static class Physics
@@ -275,7 +274,6 @@ namespace UnityEngine
 				{
 					nearest = distance;
 					hitInfo.collider = collider;
-					hitInfo.distance = distance;
 				}
 			}
 			return hitInfo.collider != null;
@@ -315,7 +313,6 @@ namespace UnityEngine
 	/// </summary>
 	public sealed class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public Color backgroundColor = new Color(0.19f, 0.30f, 0.47f, 0f);
 

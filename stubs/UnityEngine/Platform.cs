@@ -36,7 +36,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public TouchPhase phase;
 	}
@@ -99,7 +98,6 @@ namespace UnityEngine
 		public static void SetTouch(Vector2 position, TouchPhase phase)
 		{
 			Touch touch = new Touch();
-			touch.fingerId = nextTouches.Count;
 			touch.position = position;
 			touch.phase = phase;
 			nextTouches.Add(touch);

@@ -106,8 +106,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static string loadedLevelName { get; private set; }
-
 		/// <summary>
 		/// Ends whatever runs, resets time, input and the random seed, and loads the first scene.
 		/// What the plugins asked for on the next frame still comes, as it would from a service.
@@ -283,7 +281,6 @@ namespace UnityEngine
 			FlushDestroys();
 
 			Print("scene", name);
-			loadedLevelName = name;
 			Time.timeSinceLevelLoad = 0f;
 			int firstNew = objects.Count;
 			building = true;

@@ -15,8 +15,10 @@ namespace com.galdeno.santaquest.tests
 		private static string Lanes(string spawnParent)
 		{
 			List<string> lanes = new List<string>();
-			foreach (Transform child in Play.Find<Transform>(spawnParent))
+			Transform parent = Play.Find<Transform>(spawnParent);
+			for (int i = 0; i < parent.childCount; i++)
 			{
+				Transform child = parent.GetChild(i);
 				string name = child.name.Replace("(Clone)", string.Empty);
 				lanes.Add(name + " " + 2 * (int)System.Math.Round(child.position.y / 2f) + (child.renderer.enabled ? string.Empty : " hidden"));
 			}

@@ -61,12 +61,11 @@ namespace com.galdeno.santaquest.example
 		/// </summary>
 		public void Finish(Game game, bool withInstructions = true, params GameObject[] gameRoots)
 		{
-			Kit.Set(game, "countDownLabel", countDown);
-			SetIfPresent(game, "scoreLabel", score);
-			SetIfPresent(game, "multiplierLabel", multiplier);
-			SetIfPresent(game, "livesLabel", lives);
-			SetIfPresent(game, "livesUnitLabel", livesUnit);
-			SetIfPresent(game, "johnDunsworth", john);
+			Kit.Set(game, "countDownLabel", countDown, "scoreLabel", score, "multiplierLabel", multiplier, "livesLabel", lives, "livesUnitLabel", livesUnit);
+			if (Kit.HasField(game, "johnDunsworth"))
+			{
+				Kit.Set(game, "johnDunsworth", john);
+			}
 
 			Kit.Button(hud, "Pause", game, "OnPauseButton", 600f, 320f);
 
@@ -74,7 +73,7 @@ namespace com.galdeno.santaquest.example
 			Kit.Label(pausedMenu.transform, "Paused Title", "Paused", 0f, 100f);
 			Kit.Button(pausedMenu.transform, "Resume", game, "OnPauseButton");
 			Kit.SceneButton(pausedMenu.transform, "Back", "GamesMenu", false);
-			SetIfPresent(game, "pausedMenu", pausedMenu);
+			Kit.Set(game, "pausedMenu", pausedMenu);
 
 			gameOverMenu = Kit.Obj("Game Over Menu", ui);
 			Kit.Label(gameOverMenu.transform, "Game Over Title", "Game Over", 0f, 100f);
@@ -86,7 +85,7 @@ namespace com.galdeno.santaquest.example
 			ShowLeaderboardOnClick showLeaderboard = Kit.Add<ShowLeaderboardOnClick>(leaderboard.gameObject, "gameID", gameID, "clickAudio", Kit.Click(leaderboard.transform));
 			Kit.OnClick(leaderboard, showLeaderboard, "OnNGUIClick");
 			Kit.SceneButton(gameOverMenu.transform, "Back", "GamesMenu", true);
-			SetIfPresent(game, "gameOverMenu", gameOverMenu);
+			Kit.Set(game, "gameOverMenu", gameOverMenu);
 
 			if (withInstructions)
 			{
@@ -97,14 +96,6 @@ namespace com.galdeno.santaquest.example
 				instructions = Kit.Obj("Instructions", ui);
 				Kit.Label(instructions.transform, "Instructions Text", "How to play " + gameID + ": tap to start");
 				Kit.Add<Instructions>(instructions, "gameID", gameID, "gameRoots", gameRoots, "johnDunsworth", john);
-			}
-		}
-
-		private static void SetIfPresent(object target, string fieldName, object value)
-		{
-			if (Kit.HasField(target, fieldName))
-			{
-				Kit.Set(target, fieldName, value);
 			}
 		}
 	}

@@ -4,7 +4,6 @@
  * slides them; a disabled button ignores clicks.
  */
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -48,15 +47,7 @@ public class EventDelegate
 
 	public void Execute()
 	{
-		MethodInfo method = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new System.Type[0], null);
-		try
-		{
-			method.Invoke(target, null);
-		}
-		catch (TargetInvocationException exception)
-		{
-			Player.Report(exception.InnerException);
-		}
+		Player.Call(target, methodName, null, true);
 	}
 
 	public static void Execute(List<EventDelegate> list)

@@ -113,15 +113,12 @@ namespace UnityEngine
 		public static void Start(string firstScene)
 		{
 			Shutdown();
-			coroutines.Clear();
-			invocations.Clear();
 			pendingLevel = null;
 			frameCount = 0;
 			time = 0;
 			quit = false;
 			exceptions = 0;
 			Time.timeScale = 1f;
-			Time.timeSinceLevelLoad = 0f;
 			Random.seed = 1;
 			Input.Reset();
 			Physics.Reset();

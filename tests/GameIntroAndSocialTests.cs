@@ -1,7 +1,5 @@
 using System.Linq;
-using System.Reflection;
 using com.galdeno.santaquest.shared;
-using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 
@@ -41,8 +39,7 @@ namespace com.galdeno.santaquest.tests
 		{
 			using (Play play = new Play("GamesMenu"))
 			{
-				typeof(SocialHelper).GetField("client", BindingFlags.NonPublic | BindingFlags.Static)
-					.SetValue(null, PlayGamesClientFactory.GetPlatformPlayGamesClient());
+				Play.SignOut();
 				Assert.Equal("[audio] click\n", play.Do("click Achievements"));
 				Assert.Equal("[games] signing in\n[games] signed in as Local Player\n[games] achievements: none unlocked\n", play.Do("run 0.5"));
 

@@ -1,8 +1,10 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using com.galdeno.santaquest.example;
 using com.galdeno.santaquest.shared;
+using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 
@@ -80,6 +82,23 @@ namespace com.galdeno.santaquest.tests
 				}
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// A serialized field that the scene set, read as a scene file would hold it.
+		/// </summary>
+		public static T Field<T>(object target, string name)
+		{
+			return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+		}
+
+		/// <summary>
+		/// Gives SocialHelper a new games client, which has not signed in and holds nothing.
+		/// </summary>
+		public static void SignOut()
+		{
+			typeof(SocialHelper).GetField("client", BindingFlags.NonPublic | BindingFlags.Static)
+				.SetValue(null, PlayGamesClientFactory.GetPlatformPlayGamesClient());
 		}
 
 		public void Dispose()

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using com.galdeno.santaquest.example;
 using com.galdeno.santaquest.shared;
@@ -150,7 +149,7 @@ namespace com.galdeno.santaquest.tests
 		/// </summary>
 		private static void Spawn(HorizontalSpawnAndTouchGame game, string prefabsField, Touchable.Type type)
 		{
-			Touchable[] prefabs = (Touchable[])typeof(HorizontalSpawnAndTouchGame).GetField(prefabsField, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game);
+			Touchable[] prefabs = Play.Field<Touchable[]>(game, prefabsField);
 			Touchable prefab = Array.Find(prefabs, touchable => touchable.type == type);
 			UnityEngine.Object.Instantiate(prefab, new Vector3(0f, 5f, 0f), Quaternion.identity);
 		}

@@ -1,6 +1,5 @@
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using com.galdeno.santaquest.presentstacking;
 using com.galdeno.santaquest.shared;
 using UnityEngine;
@@ -163,7 +162,7 @@ namespace com.galdeno.santaquest.tests
 		/// </summary>
 		private static Catchable Place(string name, Catchable top, float height)
 		{
-			Catchable[] prefabs = (Catchable[])typeof(Catcher).GetField("normalCatchablePrefabs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Play.Find<Catcher>("Catcher"));
+			Catchable[] prefabs = Play.Field<Catchable[]>(Play.Find<Catcher>("Catcher"), "normalCatchablePrefabs");
 			return (Catchable)Object.Instantiate(prefabs.First(prefab => prefab.name == name), top.transform.position + new Vector3(0f, height, 0f), Quaternion.identity);
 		}
 

@@ -1,5 +1,4 @@
 using System.Globalization;
-using System.Reflection;
 using com.galdeno.santaquest.example;
 using com.galdeno.santaquest.reindeerriding;
 using com.galdeno.santaquest.shared;
@@ -132,7 +131,7 @@ namespace com.galdeno.santaquest.tests
 		/// </summary>
 		private static string Drop(Play play, string itemName, string ontoName)
 		{
-			Rigidbody[] items = (Rigidbody[])typeof(Game).GetField("spawnPrefabs", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Play.Find<Game>("Game"));
+			Rigidbody[] items = Play.Field<Rigidbody[]>(Play.Find<Game>("Game"), "spawnPrefabs");
 			Object.Instantiate(System.Array.Find(items, item => item.name == itemName), Play.Find<Transform>(ontoName).position, Quaternion.identity);
 			Player.Step();
 			return play.Do();

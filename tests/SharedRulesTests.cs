@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.Reflection;
 using com.galdeno.santaquest.shared;
-using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 using AudioType = com.galdeno.santaquest.shared.AudioType;
@@ -146,8 +144,7 @@ namespace com.galdeno.santaquest.tests
 		{
 			using (Play play = new Play("Empty"))
 			{
-				typeof(SocialHelper).GetField("client", BindingFlags.NonPublic | BindingFlags.Static)
-					.SetValue(null, PlayGamesClientFactory.GetPlatformPlayGamesClient());
+				Play.SignOut();
 				play.Do();
 
 				SocialHelper.UnlockAchievement(AchievementID.WalkTheLine);

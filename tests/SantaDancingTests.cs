@@ -44,12 +44,15 @@ namespace com.galdeno.santaquest.tests
 		[Fact]
 		public void SantaDancingPlaysFromTheMenuByItsScriptToGameOverAndBack()
 		{
-			using (Play play = new Play("GamesMenu", GameID.SantaDancing))
+			using (Play play = new Play("GamesMenu"))
 			{
-				Assert.Contains("[scene] SantaDancing", play.Do("click SantaDancing", "run 1"));
+				string opened = play.Do("click SantaDancing", "run 1");
+				Assert.Contains("[scene] SantaDancing", opened);
+				Assert.Contains("[games] achievement unlocked: ACHIEVEMENT_ID_SANTA_NIGHT_FEVER", opened);
 				string shown = play.Do("run 2", "show");
+				Assert.Contains("Instructions Text: ", shown);
 				Assert.Contains("Game Intro Text: ", shown);
-				Assert.Contains("Count Down: 3\n", shown);
+				Assert.DoesNotContain("Count Down: ", shown);
 				Assert.Contains("Count Down: 2\n", play.Do("tap Game Intro", "run 1.5", "show"));
 				Assert.Contains("[audio] dance music", play.Do("run 2.6"));
 				Assert.Equal("Tap Dancer 2", Lanes("Dancers"));
@@ -90,6 +93,10 @@ namespace com.galdeno.santaquest.tests
 				Assert.Equal(0f, Time.timeScale);
 				Assert.Contains("[scene] GamesMenu", play.Do("click Back", "run 1"));
 				Assert.Equal(1f, Time.timeScale);
+				Assert.Contains("[games] achievements: ACHIEVEMENT_ID_SANTA_NIGHT_FEVER\n", play.Do("click Achievements", "run 0.5"));
+				shown = play.Do("click SantaDancing", "run 3", "show");
+				Assert.DoesNotContain("Instructions Text: ", shown);
+				Assert.Contains("Count Down: 3\n", shown);
 			}
 		}
 

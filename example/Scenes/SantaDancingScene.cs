@@ -64,7 +64,7 @@ namespace com.galdeno.santaquest.example
 				Kit.Add<DanceDestroyer>(destroyer, "game", game);
 
 				// The game waits behind its intro panel until a tap, while John reads the intro.
-				scene.Finish(game, false);
+				scene.Finish(game);
 				GameObject intro = Kit.Obj("Game Intro", scene.ui);
 				Kit.Label(intro.transform, "Game Intro Text", "Tap each dancer as it reaches the star: tap to start");
 				Kit.Add<PlayGameIntro>(Kit.Obj("Play Game Intro", scene.ui), "game", game, "intro", intro);

@@ -93,7 +93,7 @@ namespace com.galdeno.santaquest.tests
 				Assert.Equal(0f, Time.timeScale);
 				Assert.Contains("[scene] GamesMenu", play.Do("click Back", "run 1"));
 				Assert.Equal(1f, Time.timeScale);
-				Assert.Contains("[games] achievements: ACHIEVEMENT_ID_SANTA_NIGHT_FEVER\n", play.Do("click Achievements", "run 0.5"));
+				Assert.EndsWith(" ACHIEVEMENT_ID_SANTA_NIGHT_FEVER\n", play.Do("click Achievements", "run 0.5"));
 				shown = play.Do("click SantaDancing", "run 3", "show");
 				Assert.DoesNotContain("Instructions Text: ", shown);
 				Assert.Contains("Count Down: 3\n", shown);

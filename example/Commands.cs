@@ -214,9 +214,7 @@ namespace com.galdeno.santaquest.example
 			{
 				return;
 			}
-			UISlider slider = target.GetComponent<UISlider>();
-			slider.value = Mathf.Clamp01(value);
-			EventDelegate.Execute(slider.onChange);
+			target.GetComponent<UISlider>().value = value;
 			Frames(1);
 		}
 

@@ -32,8 +32,13 @@ namespace com.galdeno.santaquest.tests
 				shown = play.Do("show");
 				Assert.Contains("PorridgeEating: [PorridgeEating icon] alpha 0.00\n", shown);
 				Assert.Contains("SledSliding: [SledSliding icon]\n", shown);
+				// The row follows the finger: a swipe right moves it right, one left moves it back.
+				Transform gameList = Play.Find<Transform>("Game List");
 				play.Do("swipe right");
-				Assert.Equal(0.5f - 200f / 240f / 2f, Play.Find<UISlider>("Game Slider").value, 4);
+				Assert.Equal(0.5f + 200f / 240f / 2f, Play.Find<UISlider>("Game Slider").value, 4);
+				Assert.Equal(-1500f * (0.5f - 200f / 240f / 2f), gameList.position.x, 2);
+				play.Do("swipe left");
+				Assert.Equal(-750f, gameList.position.x, 2);
 
 				string clicked = play.Do("click ReindeerRiding");
 				Assert.Contains("[ads] banner hidden", clicked);
@@ -90,10 +95,18 @@ namespace com.galdeno.santaquest.tests
 				string shown = play.Do("run 0.1", "show");
 				Assert.Contains("Master Audio: [sound off]\n", shown);
 				Assert.Contains("Music Mute: [music off]\n", shown);
+				Assert.Contains("Sound Effect Volume Percent: 45\n", shown);
 				Assert.True(Play.Find<AudioSource>("Menu Music").mute);
 				Assert.Equal(0.456f * 0.4f, Play.Find<AudioSource>("Bells").volume, 4);
 				play.Do("click Master Audio");
 				Assert.Equal(1f, AudioListener.volume);
+
+				// Sounds inside prefabs follow the settings in every clone.
+				play.Do("click Sound Effect Mute");
+				Assert.Contains("[audio] catch (muted)", play.Do("click PresentStacking", "run 1", "tap 10 10", "run 20"));
+				Assert.Contains("[audio] normal hit (muted)", play.Do("key Escape", "click Back", "run 1", "click TiledGame", "run 9"));
+				Assert.Contains(" caught (muted)\n", play.Do("key Escape", "click Back", "run 1", "click ReindeerRiding", "run 1", "tap 10 10",
+					"run 6", "tilt -0.1", "run 1.5", "tilt 0", "run 3"));
 			}
 		}
 

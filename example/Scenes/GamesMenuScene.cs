@@ -128,6 +128,7 @@ namespace com.galdeno.santaquest.example
 				"scrollableContent", gameList,
 				"scrollHorizontally", true,
 				"horizontal", true,
+				"scrollOppositeToSwipeDirection", false,
 				"minContentPosition", 0f,
 				"maxContentPosition", -(sceneNames.Length - 1) * gameSpacing,
 				"lowContentFadePosition", -475f,

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the NGUI user-interface plugin, plain: widgets keep their text, colour and sprite
- * and nothing is drawn. Buttons and sliders call their EventDelegates when the host clicks or
- * slides them; a disabled button ignores clicks.
+ * and nothing is drawn. Buttons call their EventDelegates when the host clicks them, and sliders
+ * whenever their value changes; a disabled button ignores clicks.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -87,12 +87,26 @@ public class UIButton : MonoBehaviour
 }
 
 /// <summary>
-/// The value runs from 0 to 1; onChange is called when the player moves the slider.
+/// The value runs from 0 to 1; onChange is called whenever it changes, by the player or by code.
 /// </summary>
 public class UISlider : MonoBehaviour
 {
-	public float value = 1f;
+	private float current = 1f;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
+
+	public float value
+	{
+		get { return current; }
+		set
+		{
+			float clamped = Mathf.Clamp01(value);
+			if (clamped != current)
+			{
+				current = clamped;
+				EventDelegate.Execute(onChange);
+			}
+		}
+	}
 }
 
 public static class NGUIMath

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using com.galdeno.santaquest.example;
+using com.galdeno.santaquest.porridgeeating;
 using com.galdeno.santaquest.shared;
 using UnityEngine;
 using Xunit;
@@ -21,19 +23,19 @@ namespace com.galdeno.santaquest.tests
 				Transform firstBowl = Play.Find<Touchable>("Bowl").transform;
 				float x = firstBowl.position.x;
 
-				string burnt = play.Do("tap Bowl", "tap Bowl", "run 1");
-				Assert.Single(Regex.Matches(burnt, @"\[log\] multiplier: -0\.9"));
-				Assert.Contains("[audio] burning", burnt);
-				Assert.True(Play.Find<SpriteRenderer>("Burn").enabled);
+				// The first bowls come just right: each bite scores and raises the multiplier.
+				string eaten = play.Do("tap Bowl", "tap Bowl", "run 1", "show");
+				Assert.Equal(2, Regex.Matches(eaten, @"\[log\] multiplier: 0\.9").Count);
+				Assert.Contains("[audio] just right", eaten);
+				Assert.Contains("Multiplier: 2x\n", eaten);
 				Assert.True(firstBowl.position.x > x);
 
+				// Blowing cools them past just right.
 				play.Do("run 5.5", "blow on", "run 0.8", "blow off");
-				Assert.Equal(Touchable.Temperature.JustRight, Play.Find<Touchable>("Bowl").temperature);
-				string eaten = play.Do("tap Bowl", "tap Bowl", "tap Bowl", "show", "run 1");
-				Assert.Contains("Multiplier: 4x\n", eaten);
-				Assert.Contains("[audio] empty bowl", eaten);
-				Assert.Contains("[audio] just right", eaten);
-				Assert.NotEqual("0", Play.Find<UILabel>("Score").text);
+				Assert.Equal(Touchable.Temperature.TooCold, Play.Find<Touchable>("Bowl").temperature);
+				string cold = play.Do("tap Bowl", "run 1", "show");
+				Assert.Contains("[audio] too cold", cold);
+				Assert.Contains("Multiplier: 1x\n", cold);
 
 				play.Do("click Pause");
 				Vector3 at = Play.Find<Touchable>("Bowl").transform.position;
@@ -45,13 +47,9 @@ namespace com.galdeno.santaquest.tests
 				Assert.Equal(0f, Time.timeScale);
 				Assert.DoesNotContain("Paused Title", play.Do("key Escape", "show"));
 
-				string taken = play.Do("run 4", "tap Powerup", "show");
-				Assert.Contains("ScoreUp(Clone): Perfect Powerup\n", taken);
-				Assert.Contains("Perfect Porridge Icon: [perfect porridge icon]\n", taken);
-				Assert.Contains("Lives: 1\nLives Unit: Life\n", taken);
-
-				string over = play.Do("run 30", "show");
-				Assert.Contains("[games] score 101 submitted to YOUR_PORRIDGE_EATING_LEADERBOARD_ID", over);
+				// Bowls that nobody eats cost a life each.
+				string over = play.Do("run 4", "show");
+				Assert.Contains("[games] score 0 submitted to YOUR_PORRIDGE_EATING_LEADERBOARD_ID", over);
 				Assert.Contains("Lives: 0\n", over);
 				Assert.Contains("Game Over Title: Game Over\n", over);
 				Assert.Equal(0f, Time.timeScale);
@@ -78,6 +76,9 @@ namespace com.galdeno.santaquest.tests
 				play.Do("key Escape");
 				Assert.Equal(0.5f, Time.timeScale);
 
+				// A hot porridge pickup makes the next bowl start like unto hellfire, and the guard
+				// keeps it from burning.
+				Take(play, game, Touchable.Type.Hotporridge);
 				Spawn(game, "powerupTouchablePrefabs", Touchable.Type.Asbestos);
 				string guarded = play.Do("tap Powerup", "show");
 				Assert.Contains("ScoreUp(Clone): Asbestos Mouth Powerup\n", guarded);
@@ -93,10 +94,63 @@ namespace com.galdeno.santaquest.tests
 				play.Do("run 11");
 				Assert.True(Time.timeScale >= 1f);
 
+				Take(play, game, Touchable.Type.Hotporridge);
 				Spawn(game, "normalTouchablePrefabs", Touchable.Type.Normal);
 				string burnt = play.Do("tap 640 360", "tap 640 360", "run 1");
 				Assert.Single(Regex.Matches(burnt, @"\[log\] multiplier: -"));
 				Assert.True(Play.Find<SpriteRenderer>("Burn").enabled);
+			}
+		}
+
+		[Fact]
+		public void BowlsStartJustRightForThirtySecondsThenByTheOddsUnlessAPickupHoldsForTenSeconds()
+		{
+			using (Play play = new Play("PorridgeEating", GameID.PorridgeEating))
+			{
+				// Just right for thirty seconds, like unto hellfire while a hot porridge pickup holds,
+				// three in five just right up to sixty seconds and none after, unless a perfect
+				// porridge pickup holds.
+				HorizontalSpawnAndTouchGame game = QuietGame(play);
+				List<string> starts = new List<string> { Starts(game) };
+				Take(play, game, Touchable.Type.Hotporridge);
+				starts.Add(Starts(game));
+				play.Do("run 10.5");
+				starts.Add(Starts(game));
+				play.Do("run 20");
+				starts.Add(Starts(game));
+				play.Do("run 30");
+				starts.Add(Starts(game));
+				Take(play, game, Touchable.Type.PerfectPorridge);
+				starts.Add(Starts(game));
+				play.Do("run 10.5");
+				starts.Add(Starts(game));
+				Assert.Equal(new[] {
+					"1 1 1 1",
+					"-1 -1 -1 -1",
+					"1 1 1 1",
+					"-0.7 1 1 1",
+					"0 -0.8 -0.6 -0.2",
+					"1 1 1 1",
+					"-1 -0.1 -0.9 -0.5" }, starts);
+			}
+		}
+
+		[Fact]
+		public void BlowingHoldsOnEveryFrameOnceRecordedAcrossTheLoopingClipsEnd()
+		{
+			using (Play play = new Play("PorridgeEating", GameID.PorridgeEating))
+			{
+				MicrophoneBlow microphone = Play.Find<MicrophoneBlow>("Microphone");
+				play.Do("blow on");
+				Player.Step();
+				Assert.False(microphone.blowing);
+				for (int frame = 0; frame < 90; frame++)
+				{
+					Player.Step();
+					Assert.True(microphone.blowing);
+				}
+				play.Do("blow off", "run 0.1");
+				Assert.False(microphone.blowing);
 			}
 		}
 
@@ -147,11 +201,42 @@ namespace com.galdeno.santaquest.tests
 		/// <summary>
 		/// One of the game's prefabs of that type, at the middle of the screen.
 		/// </summary>
-		private static void Spawn(HorizontalSpawnAndTouchGame game, string prefabsField, Touchable.Type type)
+		private static Touchable Spawn(HorizontalSpawnAndTouchGame game, string prefabsField, Touchable.Type type)
 		{
 			Touchable[] prefabs = Play.Field<Touchable[]>(game, prefabsField);
 			Touchable prefab = Array.Find(prefabs, touchable => touchable.type == type);
-			UnityEngine.Object.Instantiate(prefab, new Vector3(0f, 5f, 0f), Quaternion.identity);
+			return (Touchable)UnityEngine.Object.Instantiate(prefab, new Vector3(0f, 5f, 0f), Quaternion.identity);
+		}
+
+		/// <summary>
+		/// A powerup of that type, tapped.
+		/// </summary>
+		private static void Take(Play play, HorizontalSpawnAndTouchGame game, Touchable.Type type)
+		{
+			Spawn(game, "powerupTouchablePrefabs", type);
+			play.Do("tap Powerup");
+		}
+
+		/// <summary>
+		/// The multipliers, to a tenth, that four new bowls start at, 1 being just right and -1 like
+		/// unto hellfire, after their first frame; the bowls are then taken away.
+		/// </summary>
+		private static string Starts(HorizontalSpawnAndTouchGame game)
+		{
+			Touchable[] bowls = new Touchable[4];
+			for (int i = 0; i < bowls.Length; i++)
+			{
+				bowls[i] = Spawn(game, "normalTouchablePrefabs", Touchable.Type.Normal);
+			}
+			Player.Step();
+			string[] multipliers = new string[bowls.Length];
+			for (int i = 0; i < bowls.Length; i++)
+			{
+				multipliers[i] = Math.Round(bowls[i].touchPointsMultiplier, 1).ToString();
+				UnityEngine.Object.Destroy(bowls[i].gameObject);
+			}
+			Player.Step();
+			return string.Join(" ", multipliers);
 		}
 	}
 }

@@ -45,6 +45,7 @@ namespace com.galdeno.santaquest.example
 				Kit.Add<PlayAudioOnEnable>(music, "audioSource", musicSource);
 
 				Kit.Set(game,
+					"hotporridgePowerup", false,
 					"gameID", GameID.PorridgeEating,
 					"competentAchievement", AchievementID.CompetentPorridgeEater,
 					"veteranAchievement", AchievementID.VeteranPorridgeEater,

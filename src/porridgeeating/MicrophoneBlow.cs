@@ -18,6 +18,7 @@ namespace com.galdeno.santaquest.porridgeeating
 		public bool blowing;
 
 		private AudioClip clip;
+		private bool windowRecorded;
 
 		void Start()
 		{
@@ -31,12 +32,20 @@ namespace com.galdeno.santaquest.porridgeeating
 		}
 
 		/// <summary>
-		/// The peak of the sampleWindow samples before the recording position, or 0 before that
-		/// many have been recorded.
+		/// The peak of the sampleWindow samples before the recording position, read across the
+		/// looping clip's end once that many have been recorded, or 0 before.
 		/// </summary>
 		private float Loudness()
 		{
 			int position = Microphone.GetPosition(null) - sampleWindow;
+			if (position >= 0)
+			{
+				windowRecorded = true;
+			}
+			else if (windowRecorded && clip != null)
+			{
+				position += clip.samples;
+			}
 			if (clip == null || position < 0)
 			{
 				return 0f;

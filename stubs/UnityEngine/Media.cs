@@ -14,7 +14,7 @@ namespace UnityEngine
 	public sealed class AudioClip : Object
 	{
 		[NonSerialized]
-		internal float[] samples;
+		internal float[] data;
 		[NonSerialized]
 		internal int frequency;
 
@@ -29,18 +29,23 @@ namespace UnityEngine
 
 		public float length { get; private set; }
 
+		public int samples
+		{
+			get { return (data == null) ? 0 : data.Length; }
+		}
+
 		/// <summary>
 		/// Copies samples from the offset on, wrapping round the end of the clip.
 		/// </summary>
 		public bool GetData(float[] data, int offsetSamples)
 		{
-			if (samples == null || samples.Length == 0)
+			if (samples == 0)
 			{
 				return false;
 			}
 			for (int i = 0; i < data.Length; i++)
 			{
-				data[i] = samples[(offsetSamples + i) % samples.Length];
+				data[i] = this.data[(offsetSamples + i) % samples];
 			}
 			return true;
 		}
@@ -136,7 +141,7 @@ namespace UnityEngine
 		{
 			recording = new AudioClip("Microphone", lengthSec);
 			recording.frequency = frequency;
-			recording.samples = new float[lengthSec * frequency];
+			recording.data = new float[lengthSec * frequency];
 			position = 0;
 			return recording;
 		}
@@ -155,7 +160,7 @@ namespace UnityEngine
 			{
 				return;
 			}
-			float[] samples = recording.samples;
+			float[] samples = recording.data;
 			int count = (int)(recording.frequency * realDeltaTime);
 			for (int i = 0; i < count; i++)
 			{

@@ -37,16 +37,20 @@ namespace com.galdeno.santaquest.porridgeeating
 		/// </summary>
 		private float Loudness()
 		{
+			if (clip == null)
+			{
+				return 0f;
+			}
 			int position = Microphone.GetPosition(null) - sampleWindow;
 			if (position >= 0)
 			{
 				windowRecorded = true;
 			}
-			else if (windowRecorded && clip != null)
+			else if (windowRecorded)
 			{
 				position += clip.samples;
 			}
-			if (clip == null || position < 0)
+			if (position < 0)
 			{
 				return 0f;
 			}

@@ -14,7 +14,7 @@ namespace UnityEngine
 	public sealed class AudioClip : Object
 	{
 		[NonSerialized]
-		internal float[] data;
+		internal float[] sampleData;
 		[NonSerialized]
 		internal int frequency;
 
@@ -31,7 +31,7 @@ namespace UnityEngine
 
 		public int samples
 		{
-			get { return (data == null) ? 0 : data.Length; }
+			get { return (sampleData == null) ? 0 : sampleData.Length; }
 		}
 
 		/// <summary>
@@ -45,7 +45,7 @@ namespace UnityEngine
 			}
 			for (int i = 0; i < data.Length; i++)
 			{
-				data[i] = this.data[(offsetSamples + i) % samples];
+				data[i] = sampleData[(offsetSamples + i) % samples];
 			}
 			return true;
 		}
@@ -141,7 +141,7 @@ namespace UnityEngine
 		{
 			recording = new AudioClip("Microphone", lengthSec);
 			recording.frequency = frequency;
-			recording.data = new float[lengthSec * frequency];
+			recording.sampleData = new float[lengthSec * frequency];
 			position = 0;
 			return recording;
 		}
@@ -160,7 +160,7 @@ namespace UnityEngine
 			{
 				return;
 			}
-			float[] samples = recording.data;
+			float[] samples = recording.sampleData;
 			int count = (int)(recording.frequency * realDeltaTime);
 			for (int i = 0; i < count; i++)
 			{

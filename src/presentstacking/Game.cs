@@ -110,8 +110,9 @@ namespace com.galdeno.santaquest.presentstacking
 					float speed =
 						(displayedScore < score) ? scoreDisplayBaseIncreaseSpeed : scoreDisplayBaseDecreaseSpeed;
 					float maxDelta = speed * rolloverMultiplier * Time.deltaTime;
+					// At least one point a frame, since the cast drops a smaller step.
 					displayedScore =
-						(int)Mathf.MoveTowards(displayedScore, score, maxDelta);
+						(int)Mathf.MoveTowards(displayedScore, score, Mathf.Max(1f, maxDelta));
 					ShowScore();
 				}
 				foreach (Touch touch in Input.touches)

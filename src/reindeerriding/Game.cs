@@ -233,6 +233,7 @@ namespace com.galdeno.santaquest.reindeerriding
         // The points use the multiplier before it is raised, so at 3x a catch is worth 21000 and
         // the multiplier then becomes 4x.
         scoreBeforeRounding += deltaScore;
+        pointsToNextBonusLife -= deltaScore;
         multiplier += 1;
         ShowMultiplier();
         ScoreUp.ShowDeltaScoreAndMultiplier(catchable.transform.position, deltaScore, multiplier, true);

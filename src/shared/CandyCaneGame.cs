@@ -138,9 +138,10 @@ namespace com.galdeno.santaquest.shared
                     else
                         speed = scoreDisplayBaseDecreaseSpeed;
                     // At an increase speed of 100 with a multiplier of 3, the counter climbs about
-                    // 300 points per second.
+                    // 300 points per second, and at least one point a frame, since the cast drops a
+                    // smaller step.
                     float delta = speed * rolloverMultiplier * Time.deltaTime;
-                    displayedScore = (int)Mathf.MoveTowards(displayedScore, score, delta);
+                    displayedScore = (int)Mathf.MoveTowards(displayedScore, score, Mathf.Max(1f, delta));
                     ShowScore();
                 }
 
@@ -216,7 +217,8 @@ namespace com.galdeno.santaquest.shared
             straight_powerup = true;
             currentDirection = 0;
             // Each powerup ends through Invoke after powerupDuration. Picking up the same powerup
-            // again queues another resume, so an earlier timer can end the newer one.
+            // again cancels the earlier resume, so it cannot end the newer one.
+            CancelInvoke("StraightResume");
             Invoke("StraightResume", powerupDuration);
         }
         void StraightResume()
@@ -231,6 +233,7 @@ namespace com.galdeno.santaquest.shared
             speed = high_speed;
             speed_powerup = true;
             Debug.Log("Powerup begins! current Speed: "+speed);
+            CancelInvoke("SpeedResume");
             Invoke("SpeedResume", powerupDuration);
         }
         void SpeedResume()
@@ -271,6 +274,7 @@ namespace com.galdeno.santaquest.shared
             multiplier_powerup = true;
             multiplier = 4;
             ShowMultiplier();
+            CancelInvoke("MultiplierResume");
             Invoke("MultiplierResume", powerupDuration);
         }
         void MultiplierResume()

@@ -181,8 +181,9 @@ namespace com.galdeno.santaquest.shared
                     {
                         speed = scoreDisplayBaseDecreaseSpeed * rolloverMultiplier;
                     }
+                    // At least one point a frame, since the cast drops a smaller step.
                     float toMove = speed * Time.deltaTime;
-                    displayedScore = (int)Mathf.MoveTowards(displayedScore, score, toMove);
+                    displayedScore = (int)Mathf.MoveTowards(displayedScore, score, Mathf.Max(1f, toMove));
                     ShowScore();
                 }
                 else
@@ -333,6 +334,7 @@ namespace com.galdeno.santaquest.shared
         {
             // Each full pass through the script compounds speed by 20%: 1.0, 1.2, 1.44, and so on.
             Time.timeScale *= 1.2f;
+            fastTimeScale *= 1.2f;
             SetMusicPitch();
             commands = HorizontalSpawnAndTouchCommand.parseFromResource(commandsPath);
         }
@@ -662,7 +664,8 @@ namespace com.galdeno.santaquest.shared
             {
                 if (omniTarget)
                 {
-                    touchPointsMultiplier = 1;
+                    // Every hit counts as on the target, keeping both multipliers.
+                    touchPointsMultiplier = multiplier * touchable.touchPointsMultiplier;
                 }
                 else
                 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -57,7 +58,7 @@ public struct HorizontalSpawnAndTouchCommand
 					continue;
 				}
 				try {
-					float duration = float.Parse(tokens[1]);
+					float duration = float.Parse(tokens[1], CultureInfo.InvariantCulture);
 					command.duration = duration;
 				} catch {
 					Debug.LogError("Line " + (i + 1) + ": Failed to parse as duration: " + tokens[1]);

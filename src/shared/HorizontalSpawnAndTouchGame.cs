@@ -289,9 +289,9 @@ namespace com.galdeno.santaquest.shared
 					// With increase speed 100 and rolloverMultiplier 5, the display climbs 500
 					// points per second of scaled time.
 					float scoreDisplaySpeed = baseScoreDisplaySpeed * rolloverMultiplier * Time.deltaTime;
-					// The cast truncates, so a frame step under 1 point does not advance the
-					// display.
-					displayedScore = (int)Mathf.MoveTowards(displayedScore, score, scoreDisplaySpeed);
+					// The cast truncates, so the display moves at least 1 point a frame to advance at
+					// all.
+					displayedScore = (int)Mathf.MoveTowards(displayedScore, score, Mathf.Max(1f, scoreDisplaySpeed));
 					
 					ShowScore();
 				}
@@ -712,9 +712,9 @@ namespace com.galdeno.santaquest.shared
 			{
 				if (omniTarget)
 				{
-					// Omni target makes every hit score at 1x, dropping the streak multiplier and
-					// the bowl's own multiplier.
-					touchPointMultiplier = 1f;
+					// Omni target counts every hit as on the target: the streak multiplier and the
+					// bowl's own multiplier stand, with no falloff by range.
+					touchPointMultiplier = multiplier * touchable.touchPointsMultiplier;
 				}
 				else
 				{
@@ -757,8 +757,8 @@ namespace com.galdeno.santaquest.shared
 				case Touchable.Type.Asbestos:
 					asbestosMouthPowerup=true;
           AsbestosMouth_icon.enabled=true;
-					// A second pickup within 10 seconds adds another pending reset, so the earlier
-					// one ends the effect early.
+					// A second pickup within 10 seconds cancels the pending reset and starts a new one.
+					CancelInvoke("ResetAsbestosmouthPowerup");
 					Invoke("ResetAsbestosmouthPowerup",10f);
 					ScoreUp.ShowString(touchable.transform.position, "Asbestos Mouth Powerup", Color.yellow);
 					
@@ -768,6 +768,7 @@ namespace com.galdeno.santaquest.shared
 					superbreathPowerup=true;
 					targetFalloffWidth = 10;
           SuperBreath_icon.enabled=true;
+					CancelInvoke("ResetSuperbreathPowerup");
 					Invoke("ResetSuperbreathPowerup",10f);
 					ScoreUp.ShowString(touchable.transform.position, "Super Breath Powerup", Color.yellow);
 					break;
@@ -775,6 +776,7 @@ namespace com.galdeno.santaquest.shared
 				case Touchable.Type.Hotporridge:
 					hotporridgePowerup = true;
           HotPorridge_icon.enabled=true;
+					CancelInvoke("ResetHotporridgePowerup");
 					Invoke("ResetHotporridgePowerup",10f);
 					ScoreUp.ShowString(touchable.transform.position, "Hot Porridge Powerup", Color.yellow);
 					break;
@@ -782,6 +784,7 @@ namespace com.galdeno.santaquest.shared
 				case Touchable.Type.PerfectPorridge:
           perfectporridgePowerup=true;
           PerfectPorridge_icon.enabled=true;
+					CancelInvoke("ResetPerfectporridgePowerup");
 					Invoke("ResetPerfectporridgePowerup",10f);
 					ScoreUp.ShowString(touchable.transform.position, "Perfect Powerup", Color.yellow);
 					break;

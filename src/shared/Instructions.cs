@@ -29,6 +29,7 @@ namespace com.galdeno.santaquest.shared
 			{
 				johnDunsworth = (JohnDunsworth)FindObjectOfType(typeof(JohnDunsworth));
 			}
+			previousBackgroundColor = Camera.main.backgroundColor;
 			
 			if (Preferences.GetPlayedGame(gameID))
 			{
@@ -83,8 +84,8 @@ namespace com.galdeno.santaquest.shared
 		
 		public void Deactivate()
 		{
-			// Called from Start even when never activated; previousBackgroundColor is then still
-			// its default and is written to the camera.
+			// Called from Start even when never activated; previousBackgroundColor then holds the
+			// camera's own colour, read in Start.
 			Camera.main.backgroundColor = previousBackgroundColor;
 			foreach (GameObject gameRoot in gameRootsToReactivate)
 			{

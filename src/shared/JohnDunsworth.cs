@@ -59,7 +59,8 @@ namespace com.galdeno.santaquest.shared
 		public void StopIntro()
 		{
 			introClipCollectionIndex = introClipCollections.Length;
-			if (_audio.isPlaying)
+			// State 1 is the lead-in before a clip starts, which is stopped as well.
+			if (_audio.isPlaying || animator.GetInteger("state") == 1)
 			{
 				_audio.Stop();
 				animator.SetInteger("state", 0);

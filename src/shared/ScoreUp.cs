@@ -68,9 +68,11 @@ namespace com.galdeno.santaquest.shared
 		{
 			GameObject gameObject = ((GameObject)GameObject.Instantiate(Resources.Load("ScoreUp")));
 			
-			// Unlike ShowString, this uses raw screen pixels as the local position, without
-			// centring or DPI scaling.
+			// As in ShowString, the screen point is centred and scaled by DPI for the UIRoot.
 			position = Camera.main.WorldToScreenPoint(position);
+			position.x = NGUIMath.AdjustByDPI(position.x - 0.5f*Screen.width);
+			position.y = NGUIMath.AdjustByDPI(position.y - 0.5f*Screen.height);
+			position.z = 0.0f;
 			
 			Transform gameObjectTransform = gameObject.transform;
 			gameObjectTransform.parent = ((UIRoot)GameObject.FindObjectOfType(typeof(UIRoot))).transform;

@@ -170,8 +170,9 @@ namespace com.galdeno.santaquest.shared {
 					// per frame moves the display by 6 points.
 					float localSpeed = baseSpeed * rolloverMultiplier;
 					float delta = localSpeed * Time.deltaTime;
-					// MoveTowards never overshoots, so the display lands exactly on score.
-					displayedScore = (int)Mathf.MoveTowards( displayedScore, score, delta );
+					// MoveTowards never overshoots, so the display lands exactly on score; it moves at
+					// least one point a frame, since the cast drops a smaller step.
+					displayedScore = (int)Mathf.MoveTowards( displayedScore, score, Mathf.Max( 1f, delta ) );
 					ShowScore();
 				}
 			}
@@ -399,6 +400,7 @@ namespace com.galdeno.santaquest.shared {
 			johnDunsworth.SayAnyOne( pickupVoiceClips, false );
 
 			isNet = true;
+			CancelInvoke( "RemoveNet" );
 			Invoke( "RemoveNet", netDuration );
 		}
 
@@ -411,6 +413,7 @@ namespace com.galdeno.santaquest.shared {
 			johnDunsworth.SayAnyOne( pickupVoiceClips, false );
 
 			speed = fastSpeed;
+			CancelInvoke( "SpeedResume" );
 			Invoke( "SpeedResume", speedUpDuration );
 		}
 

@@ -177,7 +177,8 @@ namespace com.galdeno.santaquest.shared
 					// frames per second, moves the display about 6.7 points per frame.
 					float change = baseScoreDisplaySpeed * rolloverMultiplier * Time.deltaTime;
 
-					displayedScore = (int)Mathf.MoveTowards(displayedScore, score, change);
+					// At least one point a frame, since the cast drops a smaller step.
+					displayedScore = (int)Mathf.MoveTowards(displayedScore, score, Mathf.Max(1f, change));
 					
 					ShowScore();
 				}

@@ -357,6 +357,11 @@ namespace UnityEngine
 		{
 			Player.Invoke(this, methodName, time);
 		}
+
+		public void CancelInvoke(string methodName)
+		{
+			Player.CancelInvoke(this, methodName);
+		}
 	}
 
 	public sealed class Transform : Component

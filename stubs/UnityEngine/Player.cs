@@ -873,6 +873,11 @@ namespace UnityEngine
 			invocations.Add(invocation);
 		}
 
+		internal static void CancelInvoke(MonoBehaviour owner, string methodName)
+		{
+			invocations.RemoveAll(invocation => invocation.owner == (object)owner && invocation.methodName == methodName);
+		}
+
 		private static void RunInvocations()
 		{
 			foreach (Invocation invocation in invocations.ToArray())

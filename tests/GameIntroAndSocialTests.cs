@@ -24,13 +24,21 @@ namespace com.galdeno.santaquest.tests
 				shown = play.Do("tap 640 360", "show");
 				Assert.DoesNotContain("Instructions Text", shown);
 				Assert.Contains("Count Down: 3\n", shown);
-				Assert.NotEqual((Color)new Color32(107, 139, 139, 255), Camera.main.backgroundColor);
+				Color gameColor = Camera.main.backgroundColor;
+				Assert.NotEqual((Color)new Color32(107, 139, 139, 255), gameColor);
 				Assert.DoesNotContain("[audio] intro 3", play.Do("run 3"));
 
 				shown = play.Do("click Pause", "click Back", "run 1", "click CandyCaneWalking", "run 1", "show");
 				Assert.Contains("[scene] CandyCaneWalking", shown);
 				Assert.DoesNotContain("Instructions Text", shown);
 				Assert.Contains("Count Down: ", shown);
+				Assert.Equal(gameColor, Camera.main.backgroundColor);
+
+				// Closed before John's first line starts, the intro stays silent.
+				play.Do("click Pause", "click Back", "run 1", "click ReindeerRiding", "run 0.3");
+				Assert.Contains("Instructions Text: ", play.Do("show"));
+				Assert.DoesNotContain("[audio] intro", play.Do("tap 640 360", "run 2"));
+				Assert.Equal(0, Play.Find<Animator>("John Dunsworth").GetInteger("state"));
 			}
 		}
 

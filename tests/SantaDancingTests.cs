@@ -59,7 +59,12 @@ namespace com.galdeno.santaquest.tests
 				play.Do("run 1");
 				Assert.Equal("Tap Dancer 2, Tap Dancer 4, Shake Dancer 6", Lanes("Dancers"));
 
-				string tapped = play.Do("run 4", "tap Tap Dancer", "run 0.4", "show", "tap Tap Dancer", "run 1.2");
+				string tapped = play.Do("run 4", "tap Tap Dancer");
+				// The popup stands on the screen, in the UIRoot's centred space.
+				Vector3 popup = Play.Find<Transform>("ScoreUp").localPosition;
+				Assert.InRange(popup.x, -Screen.width / 2f, Screen.width / 2f);
+				Assert.InRange(popup.y, -Screen.height / 2f, Screen.height / 2f);
+				tapped += play.Do("run 0.4", "show", "tap Tap Dancer", "run 1.2");
 				Assert.Contains("ScoreUp(Clone): 100\n", tapped);
 				Assert.Contains("[audio] click bell", tapped);
 				Assert.Contains("[audio] slow dance", tapped);
@@ -129,6 +134,19 @@ namespace com.galdeno.santaquest.tests
 					misses.Add(Meter() + " " + Play.Find<UILabel>("Lives").text);
 				}
 				Assert.Equal(new[] { "350 3", "350 3", "200 3", "50 3", "0 2", "0 1" }, misses);
+
+				// Lives enough to outlast a whole slowdown: the script's second pass has sped the
+				// game up, a third comes during the slowdown, and the slowdown ends at their speed.
+				for (int i = 0; i < 20; i++)
+				{
+					Probe(dancer, 4f, DanceTouchable.Type.GainLife);
+					play.Do("tap Probe");
+				}
+				play.Do("run 5.5");
+				Assert.Equal(1.2f, Time.timeScale, 4);
+				Probe(dancer, 4f, DanceTouchable.Type.Slow);
+				play.Do("tap Probe", "run 28");
+				Assert.Equal(1.44f, Time.timeScale, 4);
 			}
 		}
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using com.galdeno.santaquest.shared;
 using UnityEngine;
 using Xunit;
@@ -64,6 +65,8 @@ namespace com.galdeno.santaquest.tests
 		{
 			using (Play play = new Play("Empty"))
 			{
+				// A device whose decimal mark is a comma reads the script's "1.5" all the same.
+				CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 				HorizontalSpawnAndTouchCommand[] commands = HorizontalSpawnAndTouchCommand.parseFromResource("SpawnScriptWithBadLine").ToArray();
 
 				Assert.Equal(new[] {

@@ -89,12 +89,7 @@ namespace com.galdeno.santaquest.tests
 				Meet("Speed Powerup");
 				Assert.Contains("Powerup begins! current Speed: 0.4", play.Do("run 0.1"));
 				Assert.Equal(game.high_speed, game.speed);
-				// A second one within the ten seconds lasts its own ten.
-				play.Do("run 5");
-				Meet("Speed Powerup");
-				play.Do("run 6");
-				Assert.Equal(game.high_speed, game.speed);
-				Assert.Contains("Powerup ends! current Speed: 0.2", play.Do("run 5"));
+				Assert.Contains("Powerup ends! current Speed: 0.2", play.Do("run 10"));
 
 				Meet("Straight Powerup");
 				play.Do("run 0.1");

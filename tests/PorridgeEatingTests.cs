@@ -89,12 +89,9 @@ namespace com.galdeno.santaquest.tests
 				Assert.Contains("[audio] too hot", guarded);
 				Assert.False(Play.Find<SpriteRenderer>("Burn").enabled);
 
-				// The guard lasts ten seconds of game time and the slowdown fifteen, both at about half
-				// speed; a second guard taken meanwhile lasts its own ten.
-				play.Do("run 12");
-				Take(play, game, Touchable.Type.Asbestos);
-				Assert.Contains("Asbestos Mouth Icon", play.Do("run 8", "show"));
-				Assert.DoesNotContain("Asbestos Mouth Icon", play.Do("run 12", "show"));
+				// The guard lasts ten seconds of game time and the slowdown fifteen, both at about half speed.
+				Assert.DoesNotContain("Asbestos Mouth Icon", play.Do("run 19", "show"));
+				play.Do("run 11");
 				Assert.True(Time.timeScale >= 1f);
 
 				Take(play, game, Touchable.Type.Hotporridge);

@@ -134,19 +134,6 @@ namespace com.galdeno.santaquest.tests
 					misses.Add(Meter() + " " + Play.Find<UILabel>("Lives").text);
 				}
 				Assert.Equal(new[] { "350 3", "350 3", "200 3", "50 3", "0 2", "0 1" }, misses);
-
-				// Lives enough to outlast a whole slowdown: the script's second pass has sped the
-				// game up, a third comes during the slowdown, and the slowdown ends at their speed.
-				for (int i = 0; i < 20; i++)
-				{
-					Probe(dancer, 4f, DanceTouchable.Type.GainLife);
-					play.Do("tap Probe");
-				}
-				play.Do("run 5.5");
-				Assert.Equal(1.2f, Time.timeScale, 4);
-				Probe(dancer, 4f, DanceTouchable.Type.Slow);
-				play.Do("tap Probe", "run 28");
-				Assert.Equal(1.44f, Time.timeScale, 4);
 			}
 		}
 

@@ -275,10 +275,10 @@ namespace com.galdeno.santaquest.presentstacking
 					}
 					int deltaScore = basePointsPerCatch * thisMultiplier;
 					score += deltaScore;
-					bool willRollOver;
+					bool multiplierIncreasing;
 					if (chainLength < 1)
 					{
-						willRollOver = multiplier <= 1;
+						multiplierIncreasing = multiplier <= 1;
 						multiplier = 1;
 						chainLength = 1;
 					}
@@ -286,7 +286,7 @@ namespace com.galdeno.santaquest.presentstacking
 					{
 						// Catching the same id again adds chainLength: 1 → 2 → 4 → 7 over three
 						// matching catches.
-						willRollOver = true;
+						multiplierIncreasing = true;
 						multiplier += chainLength;
 						++chainLength;
 					}
@@ -295,7 +295,7 @@ namespace com.galdeno.santaquest.presentstacking
 						// A different id after a chain of n changes the multiplier by 2 − n². A
 						// chain of 1 gives +2, a chain of 3 gives −7, and it never drops below 1.
 						int deltaMultiplier = 2 - (chainLength * chainLength);
-						willRollOver = deltaMultiplier >= 0;
+						multiplierIncreasing = deltaMultiplier >= 0;
 						multiplier += deltaMultiplier;
 						if (multiplier < 1)
 						{
@@ -304,7 +304,7 @@ namespace com.galdeno.santaquest.presentstacking
 						chainLength = 1;
 					}
 					ScoreUp.ShowDeltaScoreAndMultiplier(catchable.transform.position, deltaScore, multiplier,
-						willRollOver);
+						multiplierIncreasing);
 					lastCatchableID = id;
 					break;
 			}

@@ -787,24 +787,24 @@ namespace com.galdeno.santaquest.shared
                     {
                         score = 0;
                     }
-                    bool hitPerfect;
+                    bool multiplierIncreasing;
                     // The chain grows on any tap with a positive multiplier, not only perfect
                     // hits; a tap with a scale factor of 0 resets it. The multiplier grows by
                     // floor(sqrt(chain)): 0, 1, 1, 1, 2, ...
                     if (touchPointsMultiplier > 0)
                     {
-                        hitPerfect = true;
+                        multiplierIncreasing = true;
                         multiplier += (int)Mathf.Sqrt(chainLength);
                         chainLength++;
                     }
                     else
                     {
-                        hitPerfect = false;
+                        multiplierIncreasing = false;
                         multiplier = 1;
                         chainLength = 0;
                     }
 
-                    ScoreUp.ShowDeltaScoreAndMultiplier(touchable.transform.position, scoreDelta, multiplier, hitPerfect);
+                    ScoreUp.ShowDeltaScoreAndMultiplier(touchable.transform.position, scoreDelta, multiplier, multiplierIncreasing);
                     break;
                 }
             }

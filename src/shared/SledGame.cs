@@ -160,16 +160,15 @@ namespace com.galdeno.santaquest.shared {
 				if ( displayedScore == score ) {
 					rolloverMultiplier = multiplier;
 				} else {
-					float baseSpeed;
+					float baseScoreDisplaySpeed;
 					if ( displayedScore < score ) {
-						baseSpeed = scoreDisplayBaseIncreaseSpeed;
+						baseScoreDisplaySpeed = scoreDisplayBaseIncreaseSpeed;
 					} else {
-						baseSpeed = scoreDisplayBaseDecreaseSpeed;
+						baseScoreDisplaySpeed = scoreDisplayBaseDecreaseSpeed;
 					}
 					// Counting speed scales with the multiplier; for example 100 times 3 at 0.02s
 					// per frame moves the display by 6 points.
-					float localSpeed = baseSpeed * rolloverMultiplier;
-					float delta = localSpeed * Time.deltaTime;
+					float delta = baseScoreDisplaySpeed * rolloverMultiplier * Time.deltaTime;
 					// MoveTowards never overshoots, so the display lands exactly on score; it moves at
 					// least one point a frame, since the cast drops a smaller step.
 					displayedScore = (int)Mathf.MoveTowards( displayedScore, score, Mathf.Max( 1f, delta ) );
@@ -265,9 +264,9 @@ namespace com.galdeno.santaquest.shared {
 					} else {
 						// Breaking a chain costs chainLength squared minus two; a chain of 1 gains
 						// one, a chain of 3 loses seven, floored at one.
-						var multPenalty = 2 - chainLength * chainLength;
-						good = multPenalty >= 0;
-						this.multiplier += multPenalty;
+						var deltaMultiplier = 2 - chainLength * chainLength;
+						good = deltaMultiplier >= 0;
+						this.multiplier += deltaMultiplier;
 						if ( this.multiplier < 1 ) {
 							this.multiplier = 1;
 						}
@@ -450,7 +449,7 @@ namespace com.galdeno.santaquest.shared {
 			Color colour = flasher.renderer.material.color;
 			// Fifteen on-off cycles of 0.2s flash for about three seconds, then the sprite is left
 			// visible.
-			for ( var iii = 0; iii < 15; iii++ ) {
+			for ( var i = 0; i < 15; i++ ) {
 				colour.a = 1;
 				flasher.renderer.material.color = colour;
 				yield return new WaitForSeconds( 0.1f );

@@ -310,10 +310,10 @@ namespace com.galdeno.santaquest.shared
 					int deltaScore = basePointsPerCatch * previousMultiplier;
 					score += deltaScore;
 					
-					bool resetMultiplier;
+					bool multiplierIncreasing;
 					if(chainLength < 1)
 					{
-						resetMultiplier = multiplier <= 1;
+						multiplierIncreasing = multiplier <= 1;
 						multiplier = 1;
 						chainLength = 1;
 					}
@@ -322,7 +322,7 @@ namespace com.galdeno.santaquest.shared
 						// Catching the same id as last time extends the chain. The multiplier
 						// grows by the chain length, so from 1 it goes 2, 4, 7 while chainLength
 						// goes 1, 2, 3.
-						resetMultiplier = true;
+						multiplierIncreasing = true;
 						multiplier += chainLength;
 						chainLength++;
 					}
@@ -332,7 +332,7 @@ namespace com.galdeno.santaquest.shared
 						// After a chain of 1 the multiplier rises by 1, after a chain of 2 it
 						// drops by 2, and after a chain of 3 it drops by 7, never going below 1.
 						int multiplierDelta = 2 - chainLength * chainLength;
-						resetMultiplier = multiplierDelta >= 0;
+						multiplierIncreasing = multiplierDelta >= 0;
 						multiplier += multiplierDelta;
 						if(multiplier < 1)
 						{
@@ -341,7 +341,7 @@ namespace com.galdeno.santaquest.shared
 						chainLength = 1;
 					}
 					
-					ScoreUp.ShowDeltaScoreAndMultiplier(item.transform.position, deltaScore, multiplier, resetMultiplier);
+					ScoreUp.ShowDeltaScoreAndMultiplier(item.transform.position, deltaScore, multiplier, multiplierIncreasing);
 					lastCatchableID = id;
 					break;
 			}

@@ -18,8 +18,8 @@ namespace com.galdeno.santaquest.shared {
 			// nothing is missed twice.
 			TiledGameItem[] tiledGameItems = otherCollider.GetComponentsInChildren<TiledGameItem>();
 			var count = tiledGameItems.Length;
-			for ( var iii = 0; iii < count; iii++ ) {
-				game.OnMiss( tiledGameItems[iii] );
+			for ( var i = 0; i < count; i++ ) {
+				game.OnMiss( tiledGameItems[i] );
 			}
 			Destroy( otherCollider.gameObject );
 		}

@@ -29,9 +29,9 @@ namespace com.galdeno.santaquest.shared
             set
             {
                 _zIndex = Mathf.Clamp(value, 0, zs.Length - 1);
-                Vector3 temp = _transform.position;
-                temp.z = zs[_zIndex];
-                _transform.position = temp;
+                Vector3 position = _transform.position;
+                position.z = zs[_zIndex];
+                _transform.position = position;
             }
         }
 

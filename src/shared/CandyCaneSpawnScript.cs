@@ -19,7 +19,7 @@ namespace com.galdeno.santaquest.shared
         private Vector3 objPosition;
         private Vector3 checkerPosition;
         private int y_track;
-        private GameObject temp;
+        private GameObject spawned;
 
         void Start()
         {
@@ -43,19 +43,19 @@ namespace com.galdeno.santaquest.shared
                 // The z offset depends on the lane, so lane 0 sits at -3.96 and lane 3 at -0.96.
                 // It is reset after each spawn.
                 objPosition.z -= (4 - y_track);
-                temp = (GameObject)Instantiate(objectPrefabs[(int)Random.Range(0, objectPrefabs.Length)], objPosition, Quaternion.identity);
-                temp.transform.parent = spawnParent;
+                spawned = (GameObject)Instantiate(objectPrefabs[(int)Random.Range(0, objectPrefabs.Length)], objPosition, Quaternion.identity);
+                spawned.transform.parent = spawnParent;
 
                 // Gate ids are random in 1 to 999999, not unique, so two nearby gates can rarely
                 // share an id. 0 is never used, so the first checker counts as a miss unless its
                 // gate was hit.
                 int random_id = (int)Random.Range(1, 1000000f);
-                temp.GetComponent<CandyCaneMoverScript>().id = random_id;
-                if (temp.tag == "item")
+                spawned.GetComponent<CandyCaneMoverScript>().id = random_id;
+                if (spawned.tag == "item")
                 {
-                    temp = (GameObject)Instantiate(checkerPrefab, checkerPosition, Quaternion.identity);
-                    temp.transform.parent = spawnParent;
-                    temp.GetComponent<CandyCaneMoverScript>().id = random_id;
+                    spawned = (GameObject)Instantiate(checkerPrefab, checkerPosition, Quaternion.identity);
+                    spawned.transform.parent = spawnParent;
+                    spawned.GetComponent<CandyCaneMoverScript>().id = random_id;
                 }
 
                 objPosition.z = 0.04f;

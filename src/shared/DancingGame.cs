@@ -607,11 +607,11 @@ namespace com.galdeno.santaquest.shared
                         score = 0;
                     }
                     multiplier = 1;
-                    var t = touchable.transform.position;
+                    var position = touchable.transform.position;
                     // The popup is pinned to x = ±6 on the side the dancer left from, so it stays
                     // on screen.
-                    t.x = t.x > 0 ? 6f : -6f;
-                    ScoreUp.ShowDeltaScoreAndMultiplier(t, scoreDelta, multiplier, false);
+                    position.x = position.x > 0 ? 6f : -6f;
+                    ScoreUp.ShowDeltaScoreAndMultiplier(position, scoreDelta, multiplier, false);
                     ShowMultiplier();
                     chainLength = 0;
                     // A life is lost only when a miss pushes the meter below zero. The meter then

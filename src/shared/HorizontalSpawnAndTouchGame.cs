@@ -439,22 +439,22 @@ namespace com.galdeno.santaquest.shared
 		void SpawnOnePowerupRandomly()
 		{
 			// An empty powerup list means nothing is spawned this time.
-			int powerupTypeIndex=powerupTouchablePrefabs.Length;
+			int numPrefabs=powerupTouchablePrefabs.Length;
 			
-			if (powerupTypeIndex < 1)
+			if (numPrefabs < 1)
 			{
 				return;
 			}
 		
-					Touchable touchablePrefab = powerupTouchablePrefabs[Random.Range(0, powerupTypeIndex)];
+					Touchable touchablePrefab = powerupTouchablePrefabs[Random.Range(0, numPrefabs)];
 					
 					
 					int xIndex = Random.Range(0, spawnXs.Length);
 					int yIndex = Random.Range(0, spawnYs.Length);
 					
-					float targetX = spawnXs[xIndex];
-					float targetY = spawnYs[yIndex];
-					var position = new Vector3(targetX, targetY, 0f);
+					float spawnX = spawnXs[xIndex];
+					float spawnY = spawnYs[yIndex];
+					var position = new Vector3(spawnX, spawnY, 0f);
 					
 					Touchable newTouchable = (Touchable)Instantiate(touchablePrefab, position, Quaternion.identity);
 					
@@ -466,7 +466,7 @@ namespace com.galdeno.santaquest.shared
 					
 					// Flips velocity so a bowl spawned right of zero moves left and one spawned at
 					// or left of zero moves right, whatever sign the prefab uses.
-					if (targetX > 0f)
+					if (spawnX > 0f)
 					{
 						if (velocityX > 0f)
 						{
@@ -512,9 +512,9 @@ namespace com.galdeno.santaquest.shared
 		
 		void SpawnOneTouchable(Touchable touchablePrefab, int xIndex, int yIndex)
 		{
-			float targetX = spawnXs[xIndex];
-			float targetY = spawnYs[yIndex];
-			var position = new Vector3(targetX, targetY, 0f);
+			float spawnX = spawnXs[xIndex];
+			float spawnY = spawnYs[yIndex];
+			var position = new Vector3(spawnX, spawnY, 0f);
 			
 			Touchable newTouchable = (Touchable)Instantiate(touchablePrefab, position, Quaternion.identity);
 			
@@ -524,7 +524,7 @@ namespace com.galdeno.santaquest.shared
 			
 			// Velocity points toward the screen centre: right-side spawns move left, others move
 			// right.
-			if (targetX > 0f)
+			if (spawnX > 0f)
 			{
 				if (velocityX > 0f)
 				{

@@ -130,12 +130,12 @@ namespace com.galdeno.santaquest.shared {
             Vector3 position = new Vector3( transform.position.x, transform.position.y, transform.position.z );
             // Spawned at z -10 so the ejected gift draws in front of the lanes.
             position.z = -10;
-            GameObject gameObject = (GameObject)Instantiate( objectPrefabs[Random.Range( 0, objectPrefabs.Length )], position, Quaternion.identity );
-            gameObject.transform.parent = spawnParent;
-            gameObject.GetComponentInChildren<Rigidbody>().isKinematic = false;
-            gameObject.GetComponentInChildren<Rigidbody>().useGravity = true;
+            GameObject gift = (GameObject)Instantiate( objectPrefabs[Random.Range( 0, objectPrefabs.Length )], position, Quaternion.identity );
+            gift.transform.parent = spawnParent;
+            gift.GetComponentInChildren<Rigidbody>().isKinematic = false;
+            gift.GetComponentInChildren<Rigidbody>().useGravity = true;
             // Gravity and an upward push of 700 make the gift pop up and fall away.
-            gameObject.GetComponentInChildren<Rigidbody>().AddForce( new Vector3( 0, 700, 0 ) );
+            gift.GetComponentInChildren<Rigidbody>().AddForce( new Vector3( 0, 700, 0 ) );
         }
 
 		private void ResetKickAnimation() {

@@ -36,8 +36,8 @@ namespace com.galdeno.santaquest.shared {
             // A new snow piece spawns only once the previous one has left this trigger; the check
             // repeats every SpawnInterval.
             if ( readyToSpawn ) {
-                GameObject gameObject = (GameObject)Instantiate( objectPrefabs[Random.Range( 0, objectPrefabs.Length )], objPosition, Quaternion.identity );
-                gameObject.transform.parent = spawnParent;
+                GameObject snow = (GameObject)Instantiate( objectPrefabs[Random.Range( 0, objectPrefabs.Length )], objPosition, Quaternion.identity );
+                snow.transform.parent = spawnParent;
 
                 readyToSpawn = false;
             }

@@ -42,8 +42,8 @@ namespace com.galdeno.santaquest.shared {
             objPosition.z -= y_track;
             // During the countdown the timer keeps running but nothing is spawned.
             if ( !game.countingDown ) {
-                GameObject gameObject = (GameObject)Instantiate( objectPrefabs[Random.Range( 0, objectPrefabs.Length )], objPosition, Quaternion.identity );
-                gameObject.transform.parent = spawnParent;
+                GameObject spawned = (GameObject)Instantiate( objectPrefabs[Random.Range( 0, objectPrefabs.Length )], objPosition, Quaternion.identity );
+                spawned.transform.parent = spawnParent;
             }
             objPosition.z = 0.04f;
             // Float Random.Range picks the next delay between spawnMinInterval and

@@ -27,7 +27,7 @@ public static class AdHelper
 		LoadBannerAd();
 
 		CreateInterstitialAd();
-		LoadIntersitialAd();
+		LoadInterstitialAd();
 	}
 
 	public static void ShowBannerAd() {
@@ -46,7 +46,7 @@ public static class AdHelper
 		if (interstitialAd.IsLoaded()) {
 			interstitialAd.Show();
 		} else {
-			LoadIntersitialAd();
+			LoadInterstitialAd();
 		}
 	}
 
@@ -107,7 +107,7 @@ public static class AdHelper
 		interstitialAd.AdLeftApplication += OnInterstitialAdLeftApplication;
 	}
 
-	private static void LoadIntersitialAd() {
+	private static void LoadInterstitialAd() {
 		interstitialAd.LoadAd(builder.Build());
 	}
 
@@ -130,7 +130,7 @@ public static class AdHelper
 	private static void OnInterstitialAdClosed(object sender, EventArgs args) {
 		interstitialAd.Destroy();
 		CreateInterstitialAd();
-		LoadIntersitialAd();
+		LoadInterstitialAd();
 	}
 
 	private static void OnInterstitialAdLeftApplication(object sender, EventArgs args) {

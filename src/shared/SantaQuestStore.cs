@@ -110,16 +110,16 @@ namespace com.galdeno.santaquest.shared
 		{
 			if (!SantaQuestStoreAssets.bundles.ContainsKey(item)) return true;
 				
-			double unpurchasedBundleCostedSeperately = 0.0f;
+			double unpurchasedBundleCostedSeparately = 0.0f;
 			foreach (NonConsumableItem containedItem in SantaQuestStoreAssets.bundles[item])
 			{
 				if (!IsPurchased(containedItem))
 				{
-					unpurchasedBundleCostedSeperately += ((PurchaseWithMarket)containedItem.PurchaseType).MarketItem.Price;
+					unpurchasedBundleCostedSeparately += ((PurchaseWithMarket)containedItem.PurchaseType).MarketItem.Price;
 				}
 			}
 			
-			return ((PurchaseWithMarket)item.PurchaseType).MarketItem.Price <= unpurchasedBundleCostedSeperately;
+			return ((PurchaseWithMarket)item.PurchaseType).MarketItem.Price <= unpurchasedBundleCostedSeparately;
 		}
 		
 		public void RestorePurchases()

@@ -41,9 +41,9 @@ namespace com.galdeno.santaquest.shared
 			else Show(position, new object[] { multiplier }, "{0:n0}x", Color.blue);
 		}
 
-		public static void ShowString(Vector3 position, string format, Color color)
+		public static void ShowString(Vector3 position, string text, Color color)
 		{
-			// ShowString shows the format text as it is, without formatting any values.
+			// ShowString shows the text as it is, without formatting any values.
 			GameObject gameObject = ((GameObject)GameObject.Instantiate(Resources.Load("ScoreUp")));
 			
 			position = Camera.main.WorldToScreenPoint(position);
@@ -60,7 +60,7 @@ namespace com.galdeno.santaquest.shared
 
 			UILabel uiLabel = gameObject.GetComponent<UILabel>();
 			
-			uiLabel.text = format;
+			uiLabel.text = text;
 			uiLabel.color = color;
 		}
 

@@ -36,14 +36,13 @@ namespace com.galdeno.santaquest.shared
         {
             if (!game.countingDown)
             {
-                // The float overload gives a float that the cast truncates, so lanes 0 to 3 are
-                // picked, with the top value only at the exact bound.
-                y_track = (int)Random.Range(0, game.y_positions.Length);
+                // Int Random.Range excludes the top, so lanes 0 to 3 are picked.
+                y_track = Random.Range(0, game.y_positions.Length);
                 objPosition.y = game.y_positions[y_track];
                 // The z offset depends on the lane, so lane 0 sits at -3.96 and lane 3 at -0.96.
                 // It is reset after each spawn.
                 objPosition.z -= (4 - y_track);
-                spawned = (GameObject)Instantiate(objectPrefabs[(int)Random.Range(0, objectPrefabs.Length)], objPosition, Quaternion.identity);
+                spawned = (GameObject)Instantiate(objectPrefabs[Random.Range(0, objectPrefabs.Length)], objPosition, Quaternion.identity);
                 spawned.transform.parent = spawnParent;
 
                 // Gate ids are random in 1 to 999999, not unique, so two nearby gates can rarely

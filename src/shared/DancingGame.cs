@@ -96,7 +96,7 @@ namespace com.galdeno.santaquest.shared
         private float hit_past = -40f;
         private float hit_past_distance = -1f;
         private float miss = -150f;
-        private float missMultiplier = 1f + 0f;
+        private float missMultiplier = 1f;
         private bool invisibilityOn = false;
         private List<DanceTouchable> showHides = new List<DanceTouchable>();
         private AudioSource clickBell;
@@ -430,7 +430,7 @@ namespace com.galdeno.santaquest.shared
             // Tagged after instantiation, so any prefab can act as a marker. The list lets Update
             // fire it at targetX and lets Remove drop it.
             obj._type = DanceTouchable.Type.Show;
-            showHides.Add((DanceTouchable)(obj));
+            showHides.Add(obj);
         }
         private void SpawnOneHide(DanceTouchable touchablePrefab, int xIndex, int yIndex)
         {
@@ -456,7 +456,7 @@ namespace com.galdeno.santaquest.shared
             }
             obj.transform.parent = spawnParent;
             obj._type = DanceTouchable.Type.Hide;
-            showHides.Add((DanceTouchable)(obj));
+            showHides.Add(obj);
         }
 
         private void SpawnOneTouchable(DanceTouchable touchablePrefab, int xIndex, int yIndex)

@@ -58,8 +58,7 @@ public struct HorizontalSpawnAndTouchCommand
 					continue;
 				}
 				try {
-					float duration = float.Parse(tokens[1], CultureInfo.InvariantCulture);
-					command.duration = duration;
+					command.duration = float.Parse(tokens[1], CultureInfo.InvariantCulture);
 				} catch {
 					Debug.LogError("Line " + (i + 1) + ": Failed to parse as duration: " + tokens[1]);
 					continue;
@@ -79,8 +78,7 @@ public struct HorizontalSpawnAndTouchCommand
 				try {
 					// Script track numbers are 1-based; stored tracks are 0-based, so "tap 1"
 					// gives track 0.
-					int track = int.Parse(tokens[1]) - 1;
-					command.track = track;
+					command.track = int.Parse(tokens[1]) - 1;
 				} catch {
 					Debug.LogError("Line " + (i + 1) + ": Failed to parse as track number: " + tokens[1]);
 					continue;
@@ -92,8 +90,7 @@ public struct HorizontalSpawnAndTouchCommand
 					continue;
 				}
 				try {
-					int track = int.Parse(tokens[1]) - 1;
-					command.track = track;
+					command.track = int.Parse(tokens[1]) - 1;
 				} catch {
 					Debug.LogError("Line " + (i + 1) + ": Failed to parse as track number: " + tokens[1]);
 					continue;

@@ -628,9 +628,7 @@ namespace com.galdeno.santaquest.shared
 		
 		public void OnMiss(Touchable touchable)
 		{
-			Touchable.Type type = touchable.type;
-			
-			switch (type)
+			switch (touchable.type)
 			{
 				// Only Normal bowls that leave the screen cost points and a life.
 				case Touchable.Type.Normal:

@@ -119,8 +119,6 @@ namespace com.galdeno.santaquest.shared {
 		/// above zero.
 		/// </summary>
 		static ScrollSlider() {
-			screenDPI = Screen.dpi;
-
 			// Unity returns 0 for Screen.dpi on web players
 			// Approximate by using 240
 			screenDPI = Screen.dpi;

@@ -127,7 +127,7 @@ namespace com.galdeno.santaquest.shared {
 
         private void EjectGift() {
 
-            Vector3 position = new Vector3( transform.position.x, transform.position.y, transform.position.z );
+            Vector3 position = transform.position;
             // Spawned at z -10 so the ejected gift draws in front of the lanes.
             position.z = -10;
             GameObject gift = (GameObject)Instantiate( objectPrefabs[Random.Range( 0, objectPrefabs.Length )], position, Quaternion.identity );

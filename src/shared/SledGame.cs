@@ -226,11 +226,10 @@ namespace com.galdeno.santaquest.shared {
 
 		public void OnHit( TiledGameItem item ) {
 			int id = item.id;
-			TiledGameItem.Type type = item.type;
 			// This local holds the multiplier before the catch, so points use the old value and
 			// the roll-over check compares against it.
 			int multiplier = this.multiplier;
-			switch ( type ) {
+			switch ( item.type ) {
 				
 				case TiledGameItem.Type.LoseLife:
 					LoseLife();

@@ -5,9 +5,9 @@ using com.galdeno.santaquest.shared;
 namespace com.galdeno.santaquest.reindeerriding
 {
 
-  /// `
+  /// <summary>
   /// Main game implementation.
-  /// `
+  /// </summary>
   public sealed class Game : com.galdeno.santaquest.shared.Game
   {
 
@@ -25,10 +25,10 @@ namespace com.galdeno.santaquest.reindeerriding
     private float pointsToNextBonusLife;
     private bool riderJustDied = false;
 
-    /// `
-    /// Used to ensure accurate score calculation over time even if a `float`
+    /// <summary>
+    /// Used to ensure accurate score calculation over time even if a float
     /// isn't represented precisely.
-    /// `
+    /// </summary>
     private float scoreBeforeRounding = 0;
     private int multiplier = 1;
     [SerializeField] private float pointsPerSecond = 1000;

@@ -3,9 +3,9 @@ using UnityEngine;
 namespace com.galdeno.santaquest.shared
 {
 
-  /// `
-  /// Destroys any `DanceTouchable` collider that collides with its parent `Collider`.
-  /// `
+  /// <summary>
+  /// Destroys any DanceTouchable collider that collides with its parent Collider.
+  /// </summary>
   public sealed class DanceDestroyer : MonoBehaviour
   {
 

@@ -3,9 +3,9 @@ using UnityEngine;
 namespace com.galdeno.santaquest.shared
 {
 
-  /// `
+  /// <summary>
   /// A destroyable and touchable item in the Dancing game.
-  /// `
+  /// </summary>
   public sealed class DanceTouchable : MonoBehaviour
   {
 

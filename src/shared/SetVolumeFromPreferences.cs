@@ -11,7 +11,7 @@ using UnityEngine;
 namespace com.galdeno.santaquest.shared
 {
     /// <summary>
-    /// Sets the volume(s) on the given AtudioSource(s) based on the user's preferences.
+    /// Sets the volume(s) on the given AudioSource(s) based on the user's preferences.
     /// </summary>
     public sealed class SetVolumeFromPreferences : MonoBehaviour
     {

@@ -66,23 +66,7 @@ namespace com.galdeno.santaquest.shared
 
 		private static void Show(Vector3 position, object[] values, string format, Color color)
 		{
-			GameObject gameObject = ((GameObject)GameObject.Instantiate(Resources.Load("ScoreUp")));
-			
-			// As in ShowString, the screen point is centred and scaled by DPI for the UIRoot.
-			position = Camera.main.WorldToScreenPoint(position);
-			position.x = NGUIMath.AdjustByDPI(position.x - 0.5f*Screen.width);
-			position.y = NGUIMath.AdjustByDPI(position.y - 0.5f*Screen.height);
-			position.z = 0.0f;
-			
-			Transform gameObjectTransform = gameObject.transform;
-			gameObjectTransform.parent = ((UIRoot)GameObject.FindObjectOfType(typeof(UIRoot))).transform;
-			gameObjectTransform.localPosition = position;
-			gameObjectTransform.localScale = Vector3.one;
-
-			UILabel uiLabel = gameObject.GetComponent<UILabel>();
-			
-			uiLabel.text = string.Format(format, values);
-			uiLabel.color = color;
+			ShowString(position, string.Format(format, values), color);
 		}
 
 		private void Awake()

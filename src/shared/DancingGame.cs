@@ -662,15 +662,9 @@ namespace com.galdeno.santaquest.shared
             float touchPointsMultiplier = multiplier * touchable.touchPointsMultiplier;
             if (useTargetXToScalePoints)
             {
-                if (omniTarget)
-                {
-                    // Every hit counts as on the target, keeping both multipliers.
-                    touchPointsMultiplier = multiplier * touchable.touchPointsMultiplier;
-                }
-                else
-                {
-                    touchPointsMultiplier *= ScaleFactorBasedOnTargetRange(touchable.transform);
-                }
+                // Under omni target the range factor is 1, so every hit counts as on the target,
+                // keeping both multipliers.
+                touchPointsMultiplier *= ScaleFactorBasedOnTargetRange(touchable.transform);
             }
             
             switch (touchable.type)

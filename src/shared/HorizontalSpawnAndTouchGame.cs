@@ -708,16 +708,9 @@ namespace com.galdeno.santaquest.shared
 			
 			if (useTargetXToScalePoints)
 			{
-				if (omniTarget)
-				{
-					// Omni target counts every hit as on the target: the streak multiplier and the
-					// bowl's own multiplier stand, with no falloff by range.
-					touchPointMultiplier = multiplier * touchable.touchPointsMultiplier;
-				}
-				else
-				{
-					touchPointMultiplier *= ScaleFactorBasedOnTargetRange(touchable.transform);
-				}
+				// Under omni target the range factor is 1, so every hit counts as on the target and
+				// the streak and bowl multipliers stand.
+				touchPointMultiplier *= ScaleFactorBasedOnTargetRange(touchable.transform);
 			}
 			
 			switch (touchable.type)
